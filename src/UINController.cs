@@ -101,8 +101,8 @@ public class UINController : MonoBehaviour {
 
             // The button for the current control mode is made non-interactable, so only the other
             // mode can be picked.
-            GameObject.Find("Buttons").GetComponent<Button>().interactable = GamePlayValues.isButtonsConrtol;
-            GameObject.Find("Steering").GetComponent<Button>().interactable = GamePlayValues.isSteeringConrtol;
+            GameObject.Find("Buttons").GetComponent<Button>().interactable = !GamePlayValues.isButtonsConrtol;
+            GameObject.Find("Steering").GetComponent<Button>().interactable = !GamePlayValues.isSteeringConrtol;
 
         }
         else if (GamePlayValues.islevelCompleted && !isMessageShown)
@@ -206,6 +206,15 @@ public class UINController : MonoBehaviour {
 
     public void OnAccelerometerControlClick()
     {
+        GamePlayValues.isButtonsConrtol = false;
+        GamePlayValues.isSteeringConrtol = false;
+        GamePlayValues.isAccelerometerConrtol = true;
+
+        RightTurn.gameObject.SetActive(false);
+        LeftTurn.gameObject.SetActive(false);
+        Steering.gameObject.SetActive(false);
+        GameObject.Find("Buttons").GetComponent<Button>().interactable = true;
+        GameObject.Find("Steering").GetComponent<Button>().interactable = true;
     }
 
     public void OnMusicOnClick()
