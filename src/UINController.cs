@@ -140,6 +140,8 @@ public class UINController : MonoBehaviour {
         // timeScale stays 0 here. The menu's Start sets it back to 1.
         isMessageShown = false;
         GamePlayValues.isGamePaused = false;
+        GamePlayValues.islevelCompleted = false;
+        GamePlayValues.isLevelFailed = false;
         
         gamePaused.SetActive(false);
         levelFailed.SetActive(false);
@@ -309,6 +311,9 @@ public class UINController : MonoBehaviour {
         levelFailed.SetActive(false);
         levelCompleted.SetActive(false);
         gamePlay.SetActive(true);
+        GamePlayValues.isLevelFailed = false;
+        GamePlayValues.islevelCompleted = false;
+        GamePlayValues.isGamePaused = false;
         Application.LoadLevel(Application.loadedLevel);
 
     }

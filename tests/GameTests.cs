@@ -298,6 +298,9 @@ public class GameTests
         Assert.False(GamePlayValues.isGamePaused);
         Assert.Equal(1, Time.timeScale);
         Assert.Equal(1, Logged("loadHeyzapIntrestitial"));
+        Run("OnPlayClick", "OnLevelClick 1", "OnNextClick", "complete", "OnMenuClick", "OnPlayClick", "OnFreeModeClick");
+        Assert.False(Hud.levelCompleted.activeSelf);
+        Assert.Equal(2, Pref("unlockedLevels"));
     }
 
     [Fact]
@@ -372,9 +375,10 @@ public class GameTests
     public void H12_RespawnReloadsTheCurrentLevel()
     {
         PlayLevel(2, 2);
-        Run("OnPanelCrossDown", "OnRespawnClick");
+        Run("OnPanelCrossDown", "fail", "OnRespawnClick");
         Assert.Equal(2, Logged("scene Level2"));
         Assert.True(Hud.StatementPanel.activeSelf);
         Assert.Equal(1, Time.timeScale);
+        Assert.False(Hud.levelFailed.activeSelf);
     }
 }
