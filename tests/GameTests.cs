@@ -7,7 +7,7 @@ using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
-/// <summary>One test a job, played from the main menu through the example host; static state is reset first.</summary>
+/// <summary>Each test plays from the main menu through the example host; static state is reset first.</summary>
 public class GameTests
 {
     readonly StringWriter log = new StringWriter();
@@ -62,7 +62,7 @@ public class GameTests
     [Theory]
     [InlineData(1, true)]
     [InlineData(0, false)]
-    public void M1_OpeningRestoresTimeShowsHeyzapAndSetsTheListenerFromMusicValue(int music, bool paused)
+    public void OpeningRestoresTimeShowsHeyzapAndSetsTheListenerFromMusicValue(int music, bool paused)
     {
         Time.timeScale = 0;
         AudioListener.pause = !paused;
@@ -74,7 +74,7 @@ public class GameTests
     }
 
     [Fact]
-    public void M2_EscapeOrExitShowsThePromptNoGoesBackYesQuits()
+    public void EscapeOrExitShowsThePromptNoGoesBackYesQuits()
     {
         Start("Escape");
         Assert.False(Menu.gamePanel.activeSelf);
@@ -90,7 +90,7 @@ public class GameTests
     }
 
     [Fact]
-    public void M3_SoundFlipsMusicValueAndUpdateKeepsTheIconForZeroAndOneOnly()
+    public void SoundFlipsMusicValueAndUpdateKeepsTheIconForZeroAndOneOnly()
     {
         Start("OnSoundClick");
         Assert.Equal(1, Pref("MusicValue"));
@@ -106,7 +106,7 @@ public class GameTests
     }
 
     [Fact]
-    public void M4_PlayOpensLevelSelectionAndRemoveAdsReloadsTheMenu()
+    public void PlayOpensLevelSelectionAndRemoveAdsReloadsTheMenu()
     {
         Start("OnRemoveAdsClick");
         Assert.Equal(2, Logged("scene UIMainMenu"));
@@ -115,7 +115,7 @@ public class GameTests
     }
 
     [Fact]
-    public void M5_MoreGamesOpensThePublishersStoreSearchFromMenuAndHud()
+    public void MoreGamesOpensThePublishersStoreSearchFromMenuAndHud()
     {
         Start("OnMoreGamesClick", "OnPlayClick", "OnLevelClick 1", "OnNextClick", "OnMoreGamesClick");
         Assert.Equal(2, Logged("OpenURL market://search?q=pub:Example Studio"));
@@ -124,7 +124,7 @@ public class GameTests
     // Level selection
 
     [Fact]
-    public void L1_OpeningSeedsOneLevelUnlocksButtonsAndLoadsAdMobOnlyOnce()
+    public void OpeningSeedsOneLevelUnlocksButtonsAndLoadsAdMobOnlyOnce()
     {
         Start();
         Time.timeScale = 0;
@@ -139,7 +139,7 @@ public class GameTests
     }
 
     [Fact]
-    public void L2_PickMovesTheHighlightAndOnlyAnUnlockedPickIsStored()
+    public void PickMovesTheHighlightAndOnlyAnUnlockedPickIsStored()
     {
         PlayerPrefs.SetInt("unlockedLevels", 2);
         Start("OnPlayClick", "OnLevelClick 2");
@@ -152,7 +152,7 @@ public class GameTests
     }
 
     [Fact]
-    public void L3_NextClearsTheFlagsShowsLoadingAndLoadsThePickedLevel()
+    public void NextClearsTheFlagsShowsLoadingAndLoadsThePickedLevel()
     {
         PlayerPrefs.SetInt("unlockedLevels", 2);
         Start("OnPlayClick", "OnLevelClick 2");
@@ -165,7 +165,7 @@ public class GameTests
     }
 
     [Fact]
-    public void L3_NextWithoutAnUnlockedPickDoesNothing()
+    public void NextWithoutAnUnlockedPickDoesNothing()
     {
         Start("OnPlayClick", "OnLevelClick 3", "OnNextClick");
         Assert.Equal("UILevelSelection", Application.loadedLevelName);
@@ -173,7 +173,7 @@ public class GameTests
     }
 
     [Fact]
-    public void L4_BackCareerAndFreeModeLoadTheirScenes()
+    public void BackCareerAndFreeModeLoadTheirScenes()
     {
         Start("OnPlayClick", "OnBackClick");
         Assert.IsType<UIMainMenu>(Host.screen);
@@ -185,7 +185,7 @@ public class GameTests
     }
 
     [Fact]
-    public void L5_IconsOneToFiveOpenTheirStorePagesAndNoOther()
+    public void IconsOneToFiveOpenTheirStorePagesAndNoOther()
     {
         Start("OnPlayClick", "OnImageClicked 0", "OnImageClicked 6");
         Assert.Equal(0, Logged("OpenURL"));
@@ -196,7 +196,7 @@ public class GameTests
     // In-game HUD
 
     [Fact]
-    public void H1_OpeningShowsTheScoreRestoresTimeAndLoadsTheAds()
+    public void OpeningShowsTheScoreRestoresTimeAndLoadsTheAds()
     {
         PlayerPrefs.SetInt("GameScore", 42);
         Parking.isRotate = true;
@@ -213,7 +213,7 @@ public class GameTests
     }
 
     [Fact]
-    public void H2_ClosingTheIntroRevealsTheTimerAndTheButtonControls()
+    public void ClosingTheIntroRevealsTheTimerAndTheButtonControls()
     {
         PlayLevel(1, 1);
         Run("OnPanelCrossDown");
@@ -223,7 +223,7 @@ public class GameTests
     }
 
     [Fact]
-    public void H3_PauseOpensThePanelOnceAndResumeClearsOnlyThePause()
+    public void PauseOpensThePanelOnceAndResumeClearsOnlyThePause()
     {
         PlayLevel(1, 1);
         Run("set GameScore 7", "OnPauseClick");
@@ -245,7 +245,7 @@ public class GameTests
     }
 
     [Fact]
-    public void H4_CompletingStoresAndUnlocksTheNextLevelAndNextLoadsIt()
+    public void CompletingStoresAndUnlocksTheNextLevelAndNextLoadsIt()
     {
         PlayLevel(2, 2);
         Run("set GameScore 5", "complete", "set GameScore 6");
@@ -261,7 +261,7 @@ public class GameTests
     }
 
     [Fact]
-    public void H4_UnlockedLevelsAreNeverLoweredAndLevelSixGoesBackToThree()
+    public void UnlockedLevelsAreNeverLoweredAndLevelSixGoesBackToThree()
     {
         PlayLevel(1, 4);
         Run("complete");
@@ -274,7 +274,7 @@ public class GameTests
     }
 
     [Fact]
-    public void H5_FailingOpensThePanelOnceAndRestartReloadsTheLevelWithTheFlagsCleared()
+    public void FailingOpensThePanelOnceAndRestartReloadsTheLevelWithTheFlagsCleared()
     {
         PlayLevel(2, 2);
         Run("set GameScore 3", "fail", "set GameScore 4");
@@ -290,7 +290,7 @@ public class GameTests
     }
 
     [Fact]
-    public void H6_MenuLeavesThePausedLevelForTheMainMenu()
+    public void MenuLeavesThePausedLevelForTheMainMenu()
     {
         PlayLevel(1, 1);
         Run("OnPauseClick", "OnMenuClick");
@@ -304,7 +304,7 @@ public class GameTests
     }
 
     [Fact]
-    public void H7_ControlModesAreExclusiveAndSetTheControlsAndThePauseButtons()
+    public void ControlModesAreExclusiveAndSetTheControlsAndThePauseButtons()
     {
         PlayLevel(1, 1);
         Run("OnPanelCrossDown", "OnPauseClick", "OnSteeringControlClick");
@@ -326,7 +326,7 @@ public class GameTests
     }
 
     [Fact]
-    public void H8_CameraStepsThroughFourPresetsAndWraps()
+    public void CameraStepsThroughFourPresetsAndWraps()
     {
         PlayLevel(1, 1);
         var seen = Enumerable.Range(0, 5).Select(_ =>
@@ -339,7 +339,7 @@ public class GameTests
     }
 
     [Fact]
-    public void H9_SoundFlipsMusicValueAndTheIconFollows()
+    public void SoundFlipsMusicValueAndTheIconFollows()
     {
         PlayLevel(1, 1);
         Run("OnSoundClick");
@@ -351,7 +351,7 @@ public class GameTests
     }
 
     [Fact]
-    public void H10_FireTurnsTheWaterOnWhileHeld()
+    public void FireTurnsTheWaterOnWhileHeld()
     {
         PlayLevel(1, 1);
         Run("OnFireClickDown");
@@ -361,7 +361,7 @@ public class GameTests
     }
 
     [Fact]
-    public void H11_SirenTogglesTheSirensAudioSource()
+    public void SirenTogglesTheSirensAudioSource()
     {
         PlayLevel(1, 1);
         var siren = GameObject.Find("Siren1").GetComponent<AudioSource>();
@@ -372,7 +372,7 @@ public class GameTests
     }
 
     [Fact]
-    public void H12_RespawnReloadsTheCurrentLevel()
+    public void RespawnReloadsTheCurrentLevel()
     {
         PlayLevel(2, 2);
         Run("OnPanelCrossDown", "fail", "OnRespawnClick");
